@@ -1,0 +1,50 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LocalizeText : MonoBehaviour
+{
+    public string EnStr = "English";
+    public string JpStr = "Japanese";
+
+    public int JpSize;
+
+    public Text myText;
+
+    /// <summary>
+    /// A starting elapsed time of 7.5 with an interval of 8 makes the first refresh come about half
+    /// a second in, then every 8 seconds.
+    /// </summary>
+    private IntervalSystem lis = new IntervalSystem(7.5f, 8.0f);
+
+	void Awake ()
+    {
+        myText = GetComponent<Text>();
+        Do();
+	}
+
+    void Do()
+    {
+        if (SingletonMonoBehaviour<Root>.Ins.Language == SystemLanguage.Japanese)
+        {
+            myText.text = JpStr;
+            // JpSize 0 keeps the inspector's font size; the English text never changes the size,
+            // so a size set for Japanese stays after switching.
+            if (JpSize != 0) myText.fontSize = JpSize;
+        }
+        else
+        {
+            myText.text = EnStr;
+        }
+
+    }
+
+
+	// Update is called once per frame
+	void Update ()
+    {
+        if (lis.Increment(Time.deltaTime))
+        {
+            Do();
+        }
+	}
+}
