@@ -29,6 +29,11 @@ public class MainSceneManager : SingletonMonoBehaviour<MainSceneManager>
 
     public bool Landed;
 
+    void Start()
+    {
+        Initialize();
+    }
+
     public void Initialize()
     {
         Score = 0f;

@@ -1,0 +1,5 @@
+public class Ranking
+{
+    public float Score;
+    public string Name;
+}
