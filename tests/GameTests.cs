@@ -152,28 +152,42 @@ public class GameTests
         server.Stop();
     }
 
-    [Fact]
-    public void TheScoreIsSentAndTheBoardShowsTheRankingInPacks()
+    /// <summary>A round played to the result against the stand-in that already ranks P1 to P60.</summary>
+    static RankingServer Online(out string result)
     {
         var address = Address(out var server);
         using (var client = new HttpClient())
         {
             for (var i = 1; i <= 60; i++)
             {
-                client.GetStringAsync(address + "?mode=score&guid=g" + i + "&name=P" + i + "&score=" + i * 10).Wait();
+                client.GetStringAsync(address + "?mode=score&guid=g" + i + "&name=P" + i + "&score=" + i * 10).GetAwaiter().GetResult();
             }
         }
-        Assert.Contains("RankText: Rank 56", Result(address));
+        result = Result(address);
+        return server;
+    }
+
+    [Fact]
+    public void TheScoreIsSentOnceAndTheResultShownAgainGivesOnlyTheNotice()
+    {
+        var server = Online(out var result);
+        Assert.Contains("RankText: Rank 56", result);
         Assert.True(MainSceneManager.Ins.ScoreSended);
         Assert.Equal(61, ConnectManager2.Ins.LatestRanking.Count);
+        Assert.Contains("Might be different order", Play("ranking", "back", "wait 0.1"));
+        server.Stop();
+    }
 
+    [Fact]
+    public void TheBoardShowsTheRankingInPacksInBothLanguages()
+    {
+        var server = Online(out _);
         Assert.Contains("RankingText: 調整中", Play("ranking"));
         var board = Play("wait 0.1");
         Assert.Contains("RankingText: Rank1\t600.00M\tP60\n", board);
         Assert.DoesNotContain("P10\n", board);
         Assert.Contains("Rank51\t100.00M\tP10\n", Play("scroll 0"));
-        Assert.Contains("Might be different order", Play("back", "wait 0.1"));
-        Assert.Contains("1位\t600.00M\tP60", Play("ranking", "lang jp", "back", "ranking", "wait 0.1"));
+        Assert.Contains("1位\t600.00M\tP60", Play("lang jp", "back", "ranking", "wait 0.1"));
         server.Stop();
     }
 

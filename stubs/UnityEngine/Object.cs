@@ -92,15 +92,15 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component
 		{
-			return (T)AddComponent(typeof(T));
+			var c = Attach(Activator.CreateInstance<T>());
+			if (transform && activeInHierarchy) (c as MonoBehaviour)?.Call("Awake");
+			return c;
 		}
 
-		Component AddComponent(Type type)
+		private T Attach<T>(T c) where T : Component
 		{
-			var c = (Component)Activator.CreateInstance(type);
 			c.gameObject = this;
 			components.Add(c);
-			if (transform && activeInHierarchy) (c as MonoBehaviour)?.Call("Awake");
 			return c;
 		}
 
@@ -125,12 +125,7 @@ namespace UnityEngine
 			copy.transform.parent = parent;
 			foreach (var c in components)
 			{
-				var target = c is Transform ? copy.transform : (Component)Activator.CreateInstance(c.GetType());
-				if (!(c is Transform))
-				{
-					target.gameObject = copy;
-					copy.components.Add(target);
-				}
+				var target = c is Transform ? copy.transform : copy.Attach((Component)Activator.CreateInstance(c.GetType()));
 				foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)) f.SetValue(target, f.GetValue(c));
 			}
 			foreach (Transform child in transform) child.gameObject.Copy(copy.transform);
