@@ -16,9 +16,10 @@ public class MainCanvasManager : MonoBehaviour
         //ゲーム中の時間停止を解除
         SingletonMonoBehaviour<Root>.Ins.Pouse = false;
 
-        // Resolved before the ReadyPanel check so Update can write the score even on the
-        // early-return path.
+        // Resolved before the ReadyPanel check so Update can write the score and fade the setting
+        // button even on the early-return path.
         ScoreText = transform.FindDeep("ScoreText").GetComponent<Text>();
+        SettingButton = GameObject.Find("SettingButton").GetComponent<Image>();
 
         //ここのCanvas
         if (!GameObject.Find("ReadyPanel"))
@@ -41,8 +42,6 @@ public class MainCanvasManager : MonoBehaviour
             // Play stays paused until StartClick lifts the pause.
             SingletonMonoBehaviour<Root>.Ins.Pouse = true;
         }
-
-        SettingButton = GameObject.Find("SettingButton").GetComponent<Image>();
     }
 
     public float score { get; set; }

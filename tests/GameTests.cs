@@ -109,6 +109,19 @@ public class GameTests
     }
 
     [Fact]
+    public void WithoutAReadyPanelTheRunGoesAtOnceAndTheSettingButtonStillFadesAtLanding()
+    {
+        Scene.Build("");
+        Object.Destroy(CanvasManager.Ins.Prefabs[(int)Canvases.MainCanvas].transform.FindDeep("ReadyPanel").gameObject);
+        MainSceneManager.Ins.Initialize();
+        Assert.True(MainSceneManager.Ins.Started);
+        Body("Man").isKinematic = false;
+        Play("tap 20", "tap 20", "wait 8");
+        Assert.True(MainSceneManager.Ins.Landed);
+        Assert.Equal(0f, GameObject.Find("SettingButton").GetComponent<UnityEngine.UI.Image>().color.a);
+    }
+
+    [Fact]
     public void SettingsPauseTheRunAndTheFlightAndApplyTheSwitches()
     {
         Scene.Build("");
