@@ -19,9 +19,7 @@ public class ResultCanvasManager : MonoBehaviour
         InfoText = transform.FindDeep("InfoText").GetComponent<Text>();
 
         ScoreText = transform.FindDeep("ScoreText").GetComponent<Text>();
-        // The result reuses the main scene Score, which is a distance, even though " sec" is shown
-        // after it.
-        ScoreText.text = SingletonMonoBehaviour<MainSceneManager>.Ins.Score.ToString("0.00") + " sec";
+        ScoreText.text = SingletonMonoBehaviour<MainSceneManager>.Ins.Score.ToString("0.00") + " m";
 
         var scoreTextA = transform.FindDeep("ScoreTextA").GetComponent<Text>();
         scoreTextA.text = ScoreText.text;

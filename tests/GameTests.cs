@@ -103,7 +103,7 @@ public class GameTests
         var screen = Play("wait 5");
         Assert.Equal(score, MainSceneManager.Ins.Score);
         Assert.Equal(0.1f, MainSceneManager.Ins.audio.volume);
-        var shown = score.ToString("0.00") + " sec";
+        var shown = score.ToString("0.00") + " m";
         Assert.Equal(5, screen.Split('\n').Count(line => line.EndsWith(shown)));
         Assert.Contains("RankText: Net work error", screen);
     }
