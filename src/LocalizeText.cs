@@ -8,6 +8,8 @@ public class LocalizeText : MonoBehaviour
 
     public int JpSize;
 
+    private int EnSize;
+
     public Text myText;
 
     /// <summary>
@@ -19,6 +21,7 @@ public class LocalizeText : MonoBehaviour
 	void Awake ()
     {
         myText = GetComponent<Text>();
+        EnSize = myText.fontSize;
         Do();
 	}
 
@@ -27,13 +30,13 @@ public class LocalizeText : MonoBehaviour
         if (SingletonMonoBehaviour<Root>.Ins.Language == SystemLanguage.Japanese)
         {
             myText.text = JpStr;
-            // JpSize 0 keeps the inspector's font size; the English text never changes the size,
-            // so a size set for Japanese stays after switching.
+            // JpSize 0 keeps the inspector's font size; English goes back to that size.
             if (JpSize != 0) myText.fontSize = JpSize;
         }
         else
         {
             myText.text = EnStr;
+            myText.fontSize = EnSize;
         }
 
     }
