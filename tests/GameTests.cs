@@ -46,12 +46,18 @@ public class GameTests
         return Play("wait 9.5");
     }
 
-    static string Address(out RankingServer server)
+    static int FreePort()
     {
         var free = new TcpListener(IPAddress.Loopback, 0);
         free.Start();
         var port = ((IPEndPoint)free.LocalEndpoint).Port;
         free.Stop();
+        return port;
+    }
+
+    static string Address(out RankingServer server)
+    {
+        var port = FreePort();
         server = new RankingServer(port);
         return "http://127.0.0.1:" + port + "/";
     }
@@ -295,10 +301,7 @@ public class GameTests
     [Fact]
     public void QueueRefusesAWaitingUrlAndAFailedRequestGivesTheNetworkError()
     {
-        var free = new TcpListener(IPAddress.Loopback, 0);
-        free.Start();
-        var address = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
-        free.Stop();
+        var address = "http://127.0.0.1:" + FreePort() + "/";
         Assert.Contains("MessageText: Network error.", Scene.Build(address));
         Assert.DoesNotContain("MessageText", Play("wait 3.1"));
         Assert.True(ConnectManager2.Ins.SetAddQueue(address + "?mode=ranking"));
