@@ -8,7 +8,7 @@ public class ManManager : MonoBehaviour
     public float max;
     public Vector3 vel, aVel;
     public bool first = true;
-    public Dictionary<Rigidbody, va> RBS = new Dictionary<Rigidbody, va>();
+    public Dictionary<Rigidbody, VelocityPair> RBS = new Dictionary<Rigidbody, VelocityPair>();
 
     // Use this for initialization
     void Awake( )
@@ -40,7 +40,7 @@ public class ManManager : MonoBehaviour
                 // Each ragdoll part gets a zeroed entry on the first jumped frame, so the pause
                 // lookups below always find a key. Only parts present at that frame are tracked.
                 foreach (Rigidbody rb in bodies) {
-                    RBS[rb] = new va
+                    RBS[rb] = new VelocityPair
                     {
                         val = Vector3.zero,
                         aVal = Vector3.zero,

@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds a pair of vectors; it has no behaviour of its own.
+/// A ragdoll part's velocity and angular velocity, kept while the game is paused.
 /// </summary>
-public class va {
+public class VelocityPair {
 
     public Vector3 val{ get; set; }
 
