@@ -50,9 +50,9 @@ public class RankingCanvasManager : MonoBehaviour
         if (SingletonMonoBehaviour<ConnectManager2>.Ins.LatestRanking.Count() > 0)
         {
             //一時的な影響の無いようにコピーを使う
-            Dictionary<int, Ranking> test = new Dictionary<int, Ranking>(SingletonMonoBehaviour<ConnectManager2>.Ins.LatestRanking);
+            Dictionary<int, Ranking> ranking = new Dictionary<int, Ranking>(SingletonMonoBehaviour<ConnectManager2>.Ins.LatestRanking);
 
-            foreach (KeyValuePair<int, Ranking> item in test)
+            foreach (KeyValuePair<int, Ranking> item in ranking)
             {
                 string output = string.Empty;
                 if (SingletonMonoBehaviour<Root>.Ins.Language == SystemLanguage.Japanese)

@@ -67,14 +67,14 @@ public class ResultCanvasManager : MonoBehaviour
     public string getRanking(float score)
     {
         //一時的な影響の無いようにコピーを使う
-        Dictionary<int, Ranking> test = new Dictionary<int, Ranking>(SingletonMonoBehaviour<ConnectManager2>.Ins.LatestRanking);
+        Dictionary<int, Ranking> ranking = new Dictionary<int, Ranking>(SingletonMonoBehaviour<ConnectManager2>.Ins.LatestRanking);
 
-        if (test.Count > 0)
+        if (ranking.Count > 0)
         {
             // 100000 is a marker for "no entry beaten", so real rank keys must stay below it.
             int rank = 100000;
             int lastRank = 0;
-            foreach (KeyValuePair<int, Ranking> item in test)
+            foreach (KeyValuePair<int, Ranking> item in ranking)
             {
                 // lastRank is the key from the last item enumerated, not the largest key, so last
                 // place assumes the ranking keys come in rising order.
