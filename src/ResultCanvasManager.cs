@@ -38,8 +38,8 @@ public class ResultCanvasManager : MonoBehaviour
         if (SingletonMonoBehaviour<MainSceneManager>.Ins.ScoreSended)
         {
             var sendedJP = "ランキングデータ更新のタイミングによって実際の順位と表示される順位が異なる場合があります。";
-            var sededEN = "Might be different order that is displayed with the actual ranking by the timing of the ranking data update.";
-            SingletonMonoBehaviour<MessageManager>.Ins.SendMessage(sendedJP, sededEN);
+            var sendedEN = "Might be different order that is displayed with the actual ranking by the timing of the ranking data update.";
+            SingletonMonoBehaviour<MessageManager>.Ins.SendMessage(sendedJP, sendedEN);
             return;
         }
 
