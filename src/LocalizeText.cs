@@ -16,16 +16,16 @@ public class LocalizeText : MonoBehaviour
     /// A starting elapsed time of 7.5 with an interval of 8 makes the first refresh come about half
     /// a second in, then every 8 seconds.
     /// </summary>
-    private IntervalSystem lis = new IntervalSystem(7.5f, 8.0f);
+    private IntervalSystem refreshInterval = new IntervalSystem(7.5f, 8.0f);
 
 	void Awake ()
     {
         myText = GetComponent<Text>();
         EnSize = myText.fontSize;
-        Do();
+        ApplyLanguage();
 	}
 
-    void Do()
+    void ApplyLanguage()
     {
         if (SingletonMonoBehaviour<Root>.Ins.Language == SystemLanguage.Japanese)
         {
@@ -45,9 +45,9 @@ public class LocalizeText : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
-        if (lis.Increment(Time.deltaTime))
+        if (refreshInterval.Increment(Time.deltaTime))
         {
-            Do();
+            ApplyLanguage();
         }
 	}
 }
