@@ -22,7 +22,7 @@ public class RankingCanvasManager : MonoBehaviour
     private Dictionary<int, string> AllText = new Dictionary<int, string>();
 
     //１パックのテキスト
-    private Dictionary<int, string> Pack20 = new Dictionary<int, string>();
+    private Dictionary<int, string> Packs = new Dictionary<int, string>();
 
     public bool Initialized;
 
@@ -93,13 +93,13 @@ public class RankingCanvasManager : MonoBehaviour
     public IEnumerator RankingProcess()
     {
 
-        List<int> Pack20Keys = new List<int>();
+        List<int> PackKeys = new List<int>();
 
         // One pack key every 15 rows, starting at 30; with 40 rows the keys are 30, 45 and 60.
         for (int i = 0; i <= line; i += offset) //現在のラインが最高
         {
-            Pack20[i + offset * 2] = string.Empty;
-            Pack20Keys.Add(i + offset * 2);
+            Packs[i + offset * 2] = string.Empty;
+            PackKeys.Add(i + offset * 2);
         }
 
         for (int i = 0; i < line; i++)
@@ -110,22 +110,22 @@ public class RankingCanvasManager : MonoBehaviour
             // Yields every 20 rows so the "adjusting %" progress can be drawn.
             if (i % 20 == 0) yield return 0;
 
-            foreach (var key in Pack20Keys)
+            foreach (var key in PackKeys)
             {
                 if (key - offset * 2 <= i && key + offset > i) //バッファの前後データ3パック
                 {
-                    Pack20[key] += AllText[i] + "\n";
+                    Packs[key] += AllText[i] + "\n";
                 }
                 else
                 {
                     // Rows outside a pack's window stay as empty lines, so every pack has the same
                     // height and the scrollbar maps the same way for all of them.
-                    Pack20[key] += "\n";
+                    Packs[key] += "\n";
                 }
             }
         }
-        RankingText.text = Pack20.First().Value;
-        currentPackKey = Pack20.First().Key;
+        RankingText.text = Packs.First().Value;
+        currentPackKey = Packs.First().Key;
 
         float x = RankingText.rectTransform.sizeDelta.x;
         float y = RankingText.preferredHeight;
@@ -174,7 +174,7 @@ public class RankingCanvasManager : MonoBehaviour
 
     public void setTextPack(int curLine)
     {
-        foreach (var item in Pack20)
+        foreach (var item in Packs)
         {
             // Picks the pack whose key falls within 15 rows at or below curLine; if none matches,
             // the current text stays.
