@@ -105,7 +105,7 @@ public class RankingCanvasManager : MonoBehaviour
         for (int i = 0; i < line; i++)
         {
             adjustmentCount++;
-            adjustmentPercent = (int)((float)adjustmentCount / (float)line * 100f);
+            adjustmentPercent = (int)((float)adjustmentCount / line * 100f);
 
             // Yields every 20 rows so the "adjusting %" progress can be drawn.
             if (i % 20 == 0) yield return 0;
