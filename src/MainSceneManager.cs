@@ -126,8 +126,7 @@ public class MainSceneManager : SingletonMonoBehaviour<MainSceneManager>
             Nextpos.z -= 1;
             // The camera moves about 2 × deltaTime of the remaining distance toward a point 5 up
             // and 1 back from Bip01 each frame.
-            Vector3 AddSpeed = Vector3.Lerp(MainCam.transform.position, Nextpos, Time.deltaTime * 2);
-            MainCam.transform.position = AddSpeed;
+            MainCam.transform.position = Vector3.Lerp(MainCam.transform.position, Nextpos, Time.deltaTime * 2);
 
             //着地時はスコアの暴走が酷くなるのでロック
             if (!Landed)
