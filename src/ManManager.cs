@@ -75,12 +75,12 @@ public class ManManager : MonoBehaviour
             return;
 
         if (!MainSceneManager.Ins.Jumpped) {
-            float ex = MainSceneManager.Ins.Speed * 5;
+            float force = MainSceneManager.Ins.Speed * 5;
             // Speed is cleared once read, so each value set is applied as a single push. For
             // example, Speed 2 gives a force of (0, -10, 10).
             MainSceneManager.Ins.Speed = 0;
 
-            rigidbody.AddForce (0, ex * (-1), ex);
+            rigidbody.AddForce (0, force * (-1), force);
 
             if (max < rigidbody.velocity.z)
                 max = rigidbody.velocity.z;
